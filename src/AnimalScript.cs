@@ -106,6 +106,8 @@ public class AnimalScript : MonoBehaviour
 
     void Start ()
     {
+        gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
+
         if (GetComponent<Animator>())
         {
             animator = GetComponent<Animator>();
@@ -246,7 +248,7 @@ public class AnimalScript : MonoBehaviour
         if (levelFailIfKilled)
         {
             // The level fails on any hit, not only on death.
-            gameManager.StartCoroutine("LevelFailed", 1f);
+            gameManager.StartCoroutine("LevelFailed", 1);
         }
 
         //alert the partners once

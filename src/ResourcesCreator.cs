@@ -94,7 +94,7 @@ public class ResourcesCreator : MonoBehaviour
                     }
                     else if (disableAfter[i] == ResourcesCreator.DisableAfter.NumberOfResourceCreate)
                     {
-                        if (gm.resourcesCount == numberOfResources[i])
+                        if (gm.resourcesCount == numberOfResources2[i])
                         {
                             disableObjects[i].SetActive(false);
                         }

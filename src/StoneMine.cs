@@ -70,7 +70,7 @@ public class StoneMine : MonoBehaviour {
                 {
                     // These checks use equality, so an object changes only on the hit where the
                     // count is exactly that value, not on later ones.
-                    if (gm.woodCount == gm.woodRequired)
+                    if (gm.stoneCount == gm.stoneRequired)
                     {
                         enableObject[i].SetActive(true);
                     }
@@ -78,7 +78,7 @@ public class StoneMine : MonoBehaviour {
                 else
                 if (enableAfter[i] == EnableAfter.NumberOfStones)
                 {
-                    if (gm.woodCount == numberOfStones[i])
+                    if (gm.stoneCount == numberOfStones[i])
                     {
                         enableObject[i].SetActive(true);
                     }
@@ -94,7 +94,7 @@ public class StoneMine : MonoBehaviour {
             {
                 if (disableAfter[i] == DisableAfter.RequiredStones)
                 {
-                    if (gm.woodCount == gm.woodRequired)
+                    if (gm.stoneCount == gm.stoneRequired)
                     {
                         disableobject[i].SetActive(false);
                     }
@@ -102,7 +102,7 @@ public class StoneMine : MonoBehaviour {
                 else
                 if (disableAfter[i] == DisableAfter.NumberOfStones)
                 {
-                    if (gm.woodCount == numberOfStones1[i])
+                    if (gm.stoneCount == numberOfStones1[i])
                     {
                         disableobject[i].SetActive(false);
                     }

@@ -1,0 +1,5 @@
+/// <summary>
+/// An enemy: a WildAnimal under the name its callers use.
+/// </summary>
+public class EnemyAI : WildAnimal {
+}
