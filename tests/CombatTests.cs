@@ -215,11 +215,15 @@ public class CombatTests
 		Assert.False(Game.Motor.receiveLeftStickInput);
 		float locked = animator.GetBool("Melee3") ? 5 : 2;
 		Assert.True(animator.GetBool("Melee1") || animator.GetBool("Melee2") || animator.GetBool("Melee3"));
+		Engine.SetAxes(0, 1);
 		Game.Run(locked - 0.1f);
 		Assert.True(ps.isAttacking);
+		Assert.Equal(0, Game.Player.transform.position.z);
 		Game.Run(0.2f);
+		Engine.SetAxes(0, 0);
 		Assert.False(ps.isAttacking);
-		Assert.True(Game.Motor.receiveLeftStickInput);
+		Assert.True(Game.Player.transform.position.z > 0);
+		Game.Move(Game.Player, 0, 0);
 		animator.Play("Driving");
 		ps.SpecialMeleeAttack();
 		Assert.False(ps.isAttacking);

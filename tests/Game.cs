@@ -21,6 +21,7 @@ static class Game
 			AlternateAdCall.requests.Clear();
 			Application.openedURLs.Clear();
 			Time.timeScale = 1;
+			Engine.SetAxes(0, 0);
 		}
 		Engine.Load(buildIndex);
 		Engine.Step();
