@@ -432,6 +432,9 @@ public static class Scenes
 		var carStop = Obj("CarStop", null, 0, 0, -40);
 		Box(carStop, 6, 2, 6, true);
 		carStop.AddComponent<CarStop>().carDoorButton = uic.EnterCarDoor_UI;
+		var carExit = carStop.AddComponent<TriggerActionScript_Old>();
+		carExit.activatorTags.Add("PlayerCar");
+		carExit.enableObjects = new[] { uic.ExitCarDoor_UI };
 
 		var van = Obj("Van", null, 30, 0, -30);
 		Box(van, 2, 2, 4, false);

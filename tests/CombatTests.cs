@@ -55,13 +55,13 @@ public class CombatTests
 		Game.Play();
 		var boar = Game.Get<WildAnimal>("BOAR");
 		var animator = boar.GetComponent<Animator>();
-		boar.transform.position = new Vector3(0, 0, 4);
-		boar.transform.localEulerAngles = new Vector3(0, 180, 0);
+		boar.transform.position = new Vector3(2.4f, 0, 3.2f);
 		boar.GetHit(10);
 		Assert.Same(Game.Player.transform, boar.GetComponent<AICharacterControl>().target);
 		Assert.Equal(1, Game.Count("Blood(Clone)"));
 		Game.Run(2.5f);
 		Assert.True(animator.GetBool("FightStance"));
+		Assert.Equal(216.87f, boar.transform.localEulerAngles.y, 1);
 		Assert.False(animator.GetBool("Punch"));
 		Game.Run(1);
 		Assert.True(animator.GetBool("Punch"));

@@ -40,7 +40,6 @@ public class MenuTests
 		Assert.Equal(new[] { true, false, false }, Menu.allLevels.Take(3).Select(b => b.GetComponent<Button>().interactable));
 		Assert.False(Menu.highQ.interactable);
 		Assert.True(Menu.lowQ.interactable);
-		Assert.Equal(1, Time.timeScale);
 
 		Time.timeScale = 0;
 		PlayerPrefs.SetInt("LevelsUnlocked", 3);

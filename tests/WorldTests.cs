@@ -37,12 +37,18 @@ public class WorldTests
 		Assert.False(car.GetComponent<Rigidbody>().isKinematic);
 		Assert.False(Game.Shown("Controls"));
 
-		Game.Move(car, 10, -20);
-		Door.enterexit(false);
+		Assert.False(Game.Shown("ExitCarDoorButton"));
+		Game.Move(car, 0, -40);
+		Assert.True(Game.Shown("ExitCarDoorButton"));
+		Game.Move(car, 0, -60);
+		Assert.False(Game.Shown("ExitCarDoorButton"));
+		Game.Move(car, 0, -40);
+		Game.UI.ExitCarDoor_UI.GetComponent<CarDoorButton>().enterexit(false);
 		Game.Run(0.8f);
 		Assert.True(gm.player.activeSelf);
 		Assert.Null(gm.player.transform.parent);
-		Assert.Equal(8, gm.player.transform.position.x, 3);
+		Assert.Equal(-2, gm.player.transform.position.x, 3);
+		Assert.Equal(-40, gm.player.transform.position.z, 3);
 		Assert.True(gm.player_Cam.GetComponent<Camera>().enabled && gm.player_Cam.GetComponent<AudioListener>().enabled);
 		Assert.Same(gm.player_Cam.transform, gm.minimapCam.transform.parent);
 		Assert.False(Game.Shown("CarCamera") || Game.Shown("VehicleControls"));

@@ -22,7 +22,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.AI
 {
-	/// <summary>No navigation mesh: the agent moves straight toward its destination at its speed until inside stoppingDistance.</summary>
+	/// <summary>No navigation mesh: the agent moves straight toward its destination at its speed until inside stoppingDistance, turning about the vertical axis to face where it moves.</summary>
 	public class NavMeshAgent : Behaviour
 	{
 		public float speed = 3.5f, stoppingDistance;
@@ -41,7 +41,10 @@ namespace UnityEngine.AI
 		void Update()
 		{
 			float left = remainingDistance;
-			if (left > stoppingDistance) transform.position += (destination - transform.position) * (Math.Min(speed * Time.deltaTime, left) / left);
+			if (left <= stoppingDistance) return;
+			Vector3 step = (destination - transform.position) * (Math.Min(speed * Time.deltaTime, left) / left);
+			transform.position += step;
+			transform.LookAt(transform.position + new Vector3(step.x, 0, step.z));
 		}
 	}
 }
