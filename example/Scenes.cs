@@ -202,6 +202,7 @@ public static class Scenes
 		uic.LevelFailedPanel = Tween("LevelFailedPanel", canvas);
 		uic.PausePanel = Tween("PausePanel", canvas);
 		uic.levelTitle = Tween("LevelTitle", canvas);
+		uic.levelTitle.GetComponent<EasyTween>().SetUnscaledTimeAnimation(true);
 		uic.Tutorial_Intro_Panel = Tween("TutorialIntroPanel", canvas);
 		uic.LevelEnd_Panel = Obj("LevelEndPanel", canvas, active: false);
 		uic.FadePanel = Tween("FadePanel", canvas);

@@ -22,7 +22,7 @@ public class AnimalAttack : MonoBehaviour {
 	{
 		// The tag must be in HitObjectTags and the hit object must carry vTopDownController; a
 		// dead character is not hit again.
-		if (HitObjectTags.Contains(col.gameObject.tag) && wai &&  wai.hitting && col.GetComponent<Invector.CharacterController.vTopDownController>().currentHealth>0)
+		if (HitObjectTags.Contains(col.gameObject.tag) && wai &&  wai.hitting && col.GetComponent<Invector.CharacterController.vTopDownController>() && col.GetComponent<Invector.CharacterController.vTopDownController>().currentHealth>0)
 		{
 			col.GetComponent<Invector.CharacterController.vTopDownController> ().CustomDamage (damage);
 			// Clearing hitting limits one swing to one damage, even if several colliders are

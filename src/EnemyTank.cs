@@ -45,7 +45,7 @@ public class EnemyTank : MonoBehaviour {
             if (isPlayerDetected) {
                 // The aim marker moves 2% of the remaining gap toward the player each step, aiming
                 // slightly above the player's position.
-                target.transform.position = Vector3.Slerp (target.transform.position, new Vector3 (gm.player.transform.position.x, gm.player.transform.position.y + 0.05f, gm.player.transform.position.z), 0.02f);
+                target.transform.position = Vector3.Lerp (target.transform.position, new Vector3 (gm.player.transform.position.x, gm.player.transform.position.y + 0.05f, gm.player.transform.position.z), 0.02f);
             }
 
             // Inside 8 units the tank stops firing, and beyond 8 it fires again. isFire stops the
@@ -68,6 +68,7 @@ public class EnemyTank : MonoBehaviour {
 
             if (col.gameObject.CompareTag ("Player")) {
                 StartCoroutine ("StartAttack");
+                isFire = true;
             }
         }
 

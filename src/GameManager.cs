@@ -110,6 +110,9 @@ public class GameManager : MonoBehaviour {
 	public void SetInjury (bool val) {
 		if (val == false) { //Normal State
 			player.GetComponent<Animator> ().SetFloat ("injured", 0.0f);
+			if (SceneManager.GetActiveScene ().buildIndex != 1) {
+				player.GetComponent<vTopDownController> ().isWalkOnly = false;
+			}
 			uicontroller.damageEffect.GetComponent<EasyTween> ().enabled = false;
 			uicontroller.damageEffect.SetActive (false);
 			uicontroller.attackButton.SetActive (true);
@@ -231,9 +234,14 @@ public class GameManager : MonoBehaviour {
 	public IEnumerator LevelComplete (int delay) {
 		yield return new WaitForSeconds (delay);
 
-		// Only the player's motor timeScale is zeroed here. The global Time.timeScale is left
-		// unchanged.
-		GameObject.FindGameObjectWithTag ("Player").GetComponent<vThirdPersonMotor> ().timeScale = 0;
+		// Only the player's motor timeScale is zeroed here. When no active Player-tagged object
+		// exists, as while driving, global time is stopped and the vehicle controls are hidden.
+		if (GameObject.FindGameObjectWithTag ("Player") != null) {
+			GameObject.FindGameObjectWithTag ("Player").GetComponent<vThirdPersonMotor> ().timeScale = 0;
+		} else {
+			Time.timeScale = 0;
+			uicontroller.vehicleControls.SetActive (false);
+		}
 		Debug.Log ("LevelCompleted");
 		uicontroller.LevelComplete ();
 	}

@@ -11,6 +11,7 @@ public class MineExplosion : MonoBehaviour {
 	public GameObject explosion;
 	public GameManager gm;
 	public float distance;
+	List<Collider> inside = new List<Collider> ();
 
 	// Use this for initialization
 	void Start () {
@@ -29,6 +30,7 @@ public class MineExplosion : MonoBehaviour {
 	void OnTriggerEnter(Collider col) {
 		if (col.gameObject.CompareTag ("Player") || col.gameObject.CompareTag ("Enemy") || col.gameObject.CompareTag ("Tank")) {
 			// Each entering unit starts its own polling loop.
+			inside.Add (col);
 			StartCoroutine ("CheckDistance", col);
 			GameObject.Find ("MineSound").GetComponent<AudioSource> ().Play ();
 		}
@@ -38,10 +40,12 @@ public class MineExplosion : MonoBehaviour {
 	{
 		if (col.gameObject.CompareTag ("Player") || col.gameObject.CompareTag ("Enemy") || col.gameObject.CompareTag ("Tank")) 
 		{
-			// Stopping by name ends every CheckDistance loop on this mine, including those for
-			// units still inside.
+			// Stopping by name ends every CheckDistance loop on this mine, so those for units
+			// still inside are started again.
+			inside.Remove (col);
 			StopCoroutine ("CheckDistance");
-			GameObject.Find ("MineSound").GetComponent<AudioSource> ().Stop ();
+			foreach (Collider unit in inside) StartCoroutine ("CheckDistance", unit);
+			if (inside.Count == 0) GameObject.Find ("MineSound").GetComponent<AudioSource> ().Stop ();
 		}
 	}
 

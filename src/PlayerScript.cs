@@ -80,7 +80,7 @@ public class PlayerScript : MonoBehaviour
 
     public void SetInjury(float val)
     {
-        GetComponent<Animator>().SetFloat("injured", 1f);
+        GetComponent<Animator>().SetFloat("injured", val);
     }
 
     /// <summary>
@@ -232,9 +232,9 @@ public class PlayerScript : MonoBehaviour
             gameObject.transform.LookAt(saz.currentTarget.transform);
             // This compares the target's yaw with the player's yaw after the player turns to face
             // it. A target within 90 degrees is facing roughly away, so it gets the knockout from
-            // behind. For example, player 40 and target 100 gives a knockout; otherwise the
-            // counter runs.
-            if (saz.currentTarget.transform.localEulerAngles.y <= transform.localEulerAngles.y + 90 && saz.currentTarget.transform.localEulerAngles.y >= transform.localEulerAngles.y - 90)
+            // behind. For example, player 40 and target 100 gives a knockout, and so do player 350
+            // and target 10; otherwise the counter runs.
+            if (Mathf.Abs(Mathf.DeltaAngle(transform.localEulerAngles.y, saz.currentTarget.transform.localEulerAngles.y)) <= 90)
             {
                 KnockOutAttackStart();
                 return;

@@ -56,7 +56,7 @@ public class TriggerActionScript_Old : MonoBehaviour
             {
                 if(enableObject.GetComponent<EasyTween>() != null)
                 {
-                    if (!stopTime)
+                    if (stopTime)
                     {
                         // Here the entering collider must carry vThirdPersonMotor. It must also
                         // carry PlayerScript when stopAirstrike is set.

@@ -64,14 +64,15 @@ public class UIController : MonoBehaviour {
 
     /// <summary>
     /// The title opens, then closes after 5 seconds. After 5 more, the fade and tutorial panels
-    /// toggle. Each OpenCloseObjectAnimation call flips the panel's state.
+    /// toggle. The waits are in real time, so they run while the scene is paused. Each
+    /// OpenCloseObjectAnimation call flips the panel's state.
     /// </summary>
     public IEnumerator StartingShashka()
     {
         levelTitle.GetComponent<EasyTween>().OpenCloseObjectAnimation();
-        yield return new WaitForSeconds(5f);
+        yield return new WaitForSecondsRealtime(5f);
         levelTitle.GetComponent<EasyTween>().OpenCloseObjectAnimation();
-        yield return new WaitForSeconds(5f);
+        yield return new WaitForSecondsRealtime(5f);
         FadePanel.GetComponent<EasyTween>().OpenCloseObjectAnimation();
         Tutorial_Intro_Panel.GetComponent<EasyTween>().OpenCloseObjectAnimation();
     }

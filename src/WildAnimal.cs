@@ -103,9 +103,9 @@ public class WildAnimal : MonoBehaviour
 				animator.SetBool ("FightStance", true);
 				if (!inFightingStance) 
 				{
-					// The flag keeps this loop from starting again every physics frame. Once set
-					// it is never cleared.
-					StartCoroutine (StartPunching ());
+					// The flag keeps this loop from starting again every physics frame. It is
+					// cleared when the loop is stopped.
+					StartCoroutine ("StartPunching");
 					inFightingStance = true;
 				}
 			} 
@@ -142,9 +142,9 @@ public class WildAnimal : MonoBehaviour
 			if (!wms) 
 			{
 				animator.SetBool ("FightStance", false);
-				// Passing a new enumerator does not stop the loop that is already running. The
-				// punch loop keeps going until isDead ends it.
-				StopCoroutine (StartPunching ());
+				// The loop is started and stopped by name, which stops the running one.
+				StopCoroutine ("StartPunching");
+				inFightingStance = false;
 			} 
 			else 
 			{
@@ -176,7 +176,7 @@ public class WildAnimal : MonoBehaviour
 			animator.SetTrigger ("Punch");
 			yield return new WaitForSeconds (reHitTime);
 			animator.SetTrigger ("HitStick");
-			StartCoroutine (StartPunching ());
+			StartCoroutine ("StartPunching");
 		}
 	}
 
@@ -234,7 +234,7 @@ public class WildAnimal : MonoBehaviour
 					{
 						if (partners [i].GetComponent<AICharacterControl> ()) 
 						{
-							partners [i].GetComponent<AICharacterControl> ().target = GameObject.FindGameObjectWithTag ("Player").transform;
+							partners [i].GetComponent<AICharacterControl> ().target = gameManager.player.transform;
 						}
 						partners [i].GetComponent<WildAnimal> ().playerDetected = true;
 						partners [i].GetComponent<WildAnimal> ().animator.SetBool ("StartAnim", false);
@@ -247,11 +247,11 @@ public class WildAnimal : MonoBehaviour
 	public void GetHit(int damage, bool showBlood = true)
 	{
 		animator.SetBool ("StartAnim", false);
-		// The Killed option fires on the first hit, not only on death. partnersAlerted makes sure
-		// it runs just once.
+		// The Killed option fires on the hit that kills. partnersAlerted makes sure it runs just
+		// once.
 		if(alertPartnersAfter == AlertPartnersAfter.Killed || alertPartnersAfter == AlertPartnersAfter.Both)
 		{
-			if (!partnersAlerted) 
+			if (!partnersAlerted && hm.health <= damage) 
 			{
 				for (int i = 0; i < partners.Length; i++) 
 				{
@@ -271,7 +271,7 @@ public class WildAnimal : MonoBehaviour
 						{
 							if (partners [i].GetComponent<AICharacterControl> ()) 
 							{
-								partners [i].GetComponent<AICharacterControl> ().target = GameObject.FindGameObjectWithTag ("Player").transform;
+								partners [i].GetComponent<AICharacterControl> ().target = gameManager.player.transform;
 							}
 							partners [i].GetComponent<WildAnimal> ().playerDetected = true;
 							partners [i].GetComponent<WildAnimal> ().animator.SetBool ("StartAnim", false);
@@ -300,7 +300,7 @@ public class WildAnimal : MonoBehaviour
 		}
 		if (hm.health <= 0) 
 		{
-			StopCoroutine (StartPunching ());
+			StopCoroutine ("StartPunching");
 			hitting = false;
 			hm.health = 0;
 			// Rewards, the kill count and spawns run once. The disable loop and the teardown below

@@ -63,7 +63,7 @@ public class CombatTests
 		Assert.True(animator.GetBool("FightStance"));
 		Assert.Equal(216.87f, boar.transform.localEulerAngles.y, 1);
 		Assert.False(animator.GetBool("Punch"));
-		Game.Run(1);
+		Game.Run(1.5f);
 		Assert.True(animator.GetBool("Punch"));
 		Assert.False(animator.GetBool("HitStick"));
 		Game.Run(3);
@@ -75,6 +75,10 @@ public class CombatTests
 		Game.Run(1.5f);
 		Assert.False(boar.forearm.GetComponent<Collider>().enabled);
 		Assert.Equal(90, Game.Motor.currentHealth);
+		animator.SetBool("Punch", false);
+		Game.Move(Game.Player, 30, 0);
+		Game.Run(6);
+		Assert.False(animator.GetBool("Punch"));
 
 		Game.Player.transform.position = boar.transform.position - new Vector3(4, 0, 0);
 		Engine.Click(boar.gameObject);
@@ -98,9 +102,10 @@ public class CombatTests
 		var enemy = Game.Get<EnemyAI>("Enemy");
 		var shooter = Game.Get<EnemyAI>("Shooter");
 		enemy.GetHit(10);
+		Assert.False(shooter.playerDetected);
+		enemy.GetHit(100);
 		Assert.True(shooter.playerDetected);
 		Assert.Same(Game.Player.transform, shooter.GetComponent<AICharacterControl>().target);
-		enemy.GetHit(100);
 		Assert.True(Game.Shown("EnemyReward"));
 		Assert.True(Game.Shown("EnemyHint"));
 		Game.Get<WildAnimal>("BOAR").GetHit(100);
@@ -110,6 +115,13 @@ public class CombatTests
 		Assert.True(Game.Shown("EnemyHint"));
 		enemy.GetHit(10);
 		Assert.False(Game.Shown("EnemyHint"));
+
+		Game.Play();
+		enemy = Game.Get<EnemyAI>("Enemy");
+		Game.Player.SetActive(false);
+		Game.Move(Game.Find("Car"), enemy.transform.position.x, enemy.transform.position.z);
+		Assert.True(enemy.isDead);
+		Assert.True(Game.Get<EnemyAI>("Shooter").playerDetected);
 	}
 
 	[Fact]
@@ -285,6 +297,12 @@ public class CombatTests
 		Assert.True(Game.Player.GetComponent<Animator>().GetBool("Knockout"));
 		AssertLockedFor(5);
 		Assert.False(Game.Player.GetComponent<Animator>().GetBool("Knockout"));
+
+		Game.Play();
+		enemy = Target(330);
+		Game.PS.SpecialAttack();
+		Game.Run(0.02f);
+		AssertTakenDown(enemy, "GetKnockOutAnim1");
 	}
 
 	[Fact]
@@ -342,18 +360,18 @@ public class CombatTests
 		Game.Run(2.9f);
 		Assert.Equal(0, Game.Count("Explosion(Clone)"));
 		Game.Run(0.2f);
-		Assert.Equal(2, Game.Count("Explosion(Clone)"));
+		Assert.Equal(1, Game.Count("Explosion(Clone)"));
 		Game.Move(Game.Player, tank.transform.position.x + 5, tank.transform.position.z);
 		Assert.False(tank.target.activeSelf);
 		Game.Run(3.5f);
-		Assert.Equal(2, Game.Count("Explosion(Clone)"));
+		Assert.Equal(1, Game.Count("Explosion(Clone)"));
 		Game.Move(Game.Player, 112, 5);
 		Game.Run(3.1f);
-		Assert.Equal(3, Game.Count("Explosion(Clone)"));
+		Assert.Equal(2, Game.Count("Explosion(Clone)"));
 		Game.Move(Game.Player, 200, 0);
 		Assert.False(tank.isPlayerDetected);
 		Game.Run(3.1f);
-		Assert.Equal(3, Game.Count("Explosion(Clone)"));
+		Assert.Equal(2, Game.Count("Explosion(Clone)"));
 
 		tank.GetHit();
 		tank.GetHit();

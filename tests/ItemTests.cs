@@ -22,6 +22,7 @@ public class ItemTests
 		Game.GM.SetInjury(true);
 		Game.Motor.currentHealth = 40;
 		Game.GM.Use_FirstAid();
+		Assert.False(Game.Motor.isWalkOnly);
 		Assert.Equal("1", Game.Text(Game.UI.firstAidCount_UI));
 		Assert.Equal(90, Game.Motor.currentHealth);
 		Assert.Equal(0, Game.Player.GetComponent<Animator>().GetFloat("injured"));
@@ -105,6 +106,10 @@ public class ItemTests
 		Game.Move(Game.Player, 0, 0);
 		Game.Run(0.2f);
 		Assert.False(mine.GetComponent<MineExplosion>().explosion.activeSelf);
+		var enemy = Game.Find("Enemy");
+		Game.Move(enemy, 2, 1);
+		Game.Move(enemy, -20, -20);
+		Assert.True(beep.isPlaying);
 		Game.Move(Game.Player, 0, 1);
 		Game.Run(0.2f);
 		Assert.True(mine.GetComponent<MineExplosion>().explosion.activeSelf);

@@ -5,14 +5,11 @@ using Xunit;
 public class LevelTests
 {
 	[Fact]
-	public void J7_Level_start_pauses_shows_the_title_and_runs_the_intro_once_time_runs()
+	public void J7_Level_start_pauses_shows_the_title_and_runs_the_intro_while_paused()
 	{
 		Game.Load(1);
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(Game.Shown("LevelTitle"));
-		Game.Run(6);
-		Assert.Equal(1, Game.Toggles(Game.UI.levelTitle));
-		Game.UI.ResumeGame();
 		Game.Run(4.9f);
 		Assert.Equal(1, Game.Toggles(Game.UI.levelTitle));
 		Game.Run(0.2f);
@@ -77,6 +74,15 @@ public class LevelTests
 		Game.Run(0.2f);
 		AssertCompleted(true);
 		Assert.Equal(6, PlayerPrefs.GetInt("LevelsUnlocked"));
+
+		Game.Play(3);
+		Game.UI.vehicleControls.SetActive(true);
+		Game.Player.SetActive(false);
+		Game.GM.LevelComplete_Direct(0);
+		Game.Run(0.1f);
+		Assert.Equal(1, Game.Toggles(Game.UI.LevelCompletePanel));
+		Assert.Equal(0, Time.timeScale);
+		Assert.False(Game.UI.vehicleControls.activeSelf);
 
 		Game.Play(8);
 		Game.GM.LevelComplete_Direct(0);

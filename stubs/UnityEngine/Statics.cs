@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's static services, written for this project (not Unity's code):
-// time, random numbers, log, input, application, saved preferences, lighting and attributes.
+// time, random numbers, angles, log, input, application, saved preferences, lighting and attributes.
 using System;
 using System.Collections.Generic;
 
@@ -17,6 +17,18 @@ namespace UnityEngine
 		static readonly System.Random numbers = new System.Random();
 		/// <summary>The upper bound is excluded.</summary>
 		public static int Range(int min, int max) => max > min ? numbers.Next(min, max) : min;
+	}
+
+	public static class Mathf
+	{
+		public static float Abs(float f) => Math.Abs(f);
+
+		/// <summary>The shortest turn from current to target, in degrees from -180 to 180.</summary>
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = (target - current) % 360f;
+			return delta > 180f ? delta - 360f : delta < -180f ? delta + 360f : delta;
+		}
 	}
 
 	public static class Debug

@@ -80,17 +80,8 @@ namespace UnityEngine
 
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
-		/// <summary>Turns the direction along the arc and blends the length, t clamped to 0..1.</summary>
-		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-		{
-			t = Math.Clamp(t, 0f, 1f);
-			float ma = a.magnitude, mb = b.magnitude;
-			if (ma < 1e-5f || mb < 1e-5f) return a + (b - a) * t;
-			Vector3 na = a / ma, nb = b / mb;
-			float dot = Math.Clamp(Dot(na, nb), -1f, 1f), angle = (float)Math.Acos(dot) * t;
-			var across = (nb - na * dot).normalized;
-			return (na * (float)Math.Cos(angle) + across * (float)Math.Sin(angle)) * (ma + (mb - ma) * t);
-		}
+		/// <summary>The point t of the way from a to b, t clamped to 0..1.</summary>
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
 	}
 
 	public struct Quaternion
