@@ -75,7 +75,6 @@ namespace UnityEngine
 
 		internal float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 		internal Vector3 normalized => magnitude > 1e-5f ? this / magnitude : new Vector3();
-		internal static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		internal static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
