@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UICamera = EVP.VehicleCameraController;
 
 public class CarDoorButton : MonoBehaviour {
 

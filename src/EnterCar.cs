@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using UICamera = EVP.VehicleCameraController;
+using EVP;
 using UnityEngine.UI;
 
 /// <summary>
@@ -52,7 +52,7 @@ public class EnterCar : MonoBehaviour {
             gm.player_Cam.GetComponent<AudioListener> ().enabled = false;
             // The camera follows the root because this trigger may sit on a child object of the
             // vehicle.
-            gm.car_Cam.GetComponent<UICamera> ().target = gameObject.transform.root;
+            gm.car_Cam.GetComponent<VehicleCameraController> ().target = gameObject.transform.root;
             gm.minimapCam.GetComponent<miniCameraScript> ().MiniMapTarget = car.transform;
             // The camera is reparented and then its local pose is reset relative to the car.
             // Angles of (90,0,0) point it straight down.
