@@ -322,7 +322,7 @@ public class AnimalScript : MonoBehaviour
                     // that reaches foodRequired is this one.
                     if(gameManager.foodCount==gameManager.foodRequired)
                     {
-                        GameObject go = (GameObject)Instantiate(instantiateObject[i].gameObject);
+                        GameObject go = Instantiate(instantiateObject[i].gameObject);
                         // Raised 0.1 units so the spawned object does not sit inside the ground.
                         go.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
                         go.SetActive(true);
@@ -334,14 +334,14 @@ public class AnimalScript : MonoBehaviour
                     // foodCount exactly 3.
                     if (gameManager.foodCount == numberOfEnemies1[i])
                     {
-                        GameObject go = (GameObject)Instantiate(instantiateObject[i].gameObject);
+                        GameObject go = Instantiate(instantiateObject[i].gameObject);
                         go.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
                         go.SetActive(true);
                     }
                 }
                 else if (instantiateAfter[i] == EnableAfter.ThisEnemyKilled)
                 {
-                    GameObject go = (GameObject)Instantiate(instantiateObject[i].gameObject);
+                    GameObject go = Instantiate(instantiateObject[i].gameObject);
                     go.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
                     go.SetActive(true);
                 }

@@ -90,7 +90,7 @@ public class EnemyTank : MonoBehaviour {
             target.SetActive (true);
 
             yield return new WaitForSeconds (3.0F);
-            GameObject go = Instantiate (explosionPrefab, target.transform.position, target.transform.rotation) as GameObject;
+            Instantiate (explosionPrefab, target.transform.position, target.transform.rotation);
             StartCoroutine ("StartAttack");
         }
 

@@ -153,7 +153,7 @@ public class GameManager : MonoBehaviour {
 
 	public void Place_Mine () {
 		if (mine_Count > 0) {
-			GameObject mine = (GameObject) Instantiate (player.GetComponent<PlayerScript> ().minePrefab, player.transform.position, player.transform.rotation);
+			GameObject mine = Instantiate (player.GetComponent<PlayerScript> ().minePrefab, player.transform.position, player.transform.rotation);
 			mine.GetComponent<MineExplosion> ().explosion.GetComponent<vObjectDamage> ().isAirstrike = false;
 			// Moves the mine 0.2 up and 1.2 forward in the player's own frame, so it lands in
 			// front of him.

@@ -94,7 +94,7 @@ public class PlayerScript : MonoBehaviour
         GameObject exp_warning = Instantiate(explosionWarning, transform.position, transform.rotation);
         exp_warning.transform.Translate(x, 0.2f, z);
         yield return new WaitForSeconds(1.5f);
-        GameObject go = Instantiate(explosionPrefab, exp_warning.transform.position, transform.rotation);
+        Instantiate(explosionPrefab, exp_warning.transform.position, transform.rotation);
         // The strike restarts itself every 1.5 s. Nothing in this coroutine ends the loop.
         StartCoroutine("AirStrike");
     }

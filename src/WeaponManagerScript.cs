@@ -23,9 +23,6 @@ public class WeaponManagerScript : MonoBehaviour
 	{
 		// If there is something in front of the weapon, put it in the "hit "variable of type RaycastHit
 		RaycastHit hit;
-		// raycastPos is built with a 0.5 lift, but the sphere cast below starts from the weapon
-		// position itself and never reads it.
-		Vector3 raycastPos = new Vector3(weapons[currentWeapon].transform.position.x,weapons[currentWeapon].transform.position.y+0.5f, weapons[currentWeapon].transform.position.z);
 		// Sphere cast of radius 0.1 along the weapon's forward axis, up to 100 units. When nothing
 		// is hit, every flag and lastTarget keeps its value from the last hit.
 		if (Physics.SphereCast (weapons [currentWeapon].transform.position, 0.1f, weapons [currentWeapon].transform.forward, out hit,100)) {
