@@ -39,7 +39,7 @@ public class AnimalScript : MonoBehaviour
     NavMeshAgent nma;                           //moves the animal, its speed is set when running to safety
     HealthManager hm;                           //attached to animal to store its health
     AICharacterControl aicc;                                        //ai character controlling the animal
-    SpriteRenderer[] s;                         //child sprites, used to hide the radar sprite on death
+    SpriteRenderer[] childSprites;              //child sprites, used to hide the radar sprite on death
 
     //whenever a bullet hits a character on runtime, this blood particle is instantiated at that location to show that character is hurt/dead
     public GameObject bloodParticle;            //blood particle to show if someone hits the character
@@ -430,8 +430,8 @@ public class AnimalScript : MonoBehaviour
                 GetComponent<Rigidbody>().isKinematic = true;
             }
 
-            s = gameObject.GetComponentsInChildren<SpriteRenderer>();
-            foreach (SpriteRenderer sprite in s)
+            childSprites = gameObject.GetComponentsInChildren<SpriteRenderer>();
+            foreach (SpriteRenderer sprite in childSprites)
             {
                 // Only a child named exactly "radarSprite" is hidden, taking the animal off the
                 // radar.

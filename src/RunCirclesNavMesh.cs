@@ -32,9 +32,9 @@ public class RunCirclesNavMesh : MonoBehaviour
         // waypoint must hold at least one entry, since index 0 is read here.
         aicc.target = waypoint[currentWaypoint].transform;
     }
-    public void isStop(bool no)
+    public void isStop(bool allow)
     {
-        allowStop = no;
+        allowStop = allow;
     }
     public void SetStopPoint(int no)
     {

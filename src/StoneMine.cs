@@ -40,7 +40,7 @@ public class StoneMine : MonoBehaviour {
     private GameManager gm;
     private UIController uicontroller;
 
-    Rigidbody r;
+    Rigidbody body;
 
     // Use this for initialization
     void Start()

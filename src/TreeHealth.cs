@@ -37,7 +37,7 @@ public class TreeHealth : MonoBehaviour
     private GameManager gm;
     private UIController uicontroller;
 
-    Rigidbody r;
+    Rigidbody body;
 
     // Use this for initialization
     void Start()
@@ -61,9 +61,9 @@ public class TreeHealth : MonoBehaviour
             audioManager.transform.FindChild("TreeFall").GetComponent<AudioSource>().Play();
             // The Rigidbody goes on the parent so the whole tree falls. A drag of 10 slows the
             // start of the fall until ReleaseEnergy clears it after 1 second.
-            r = transform.parent.gameObject.AddComponent<Rigidbody>();
-            r.drag = 10f;
-            r.angularDrag = 10f;
+            body = transform.parent.gameObject.AddComponent<Rigidbody>();
+            body.drag = 10f;
+            body.angularDrag = 10f;
 
             Invoke("ReleaseEnergy", 1f);
             // Clearing the tag and moving to layer 20 mark the tree as felled for any code that
@@ -132,11 +132,11 @@ public class TreeHealth : MonoBehaviour
     }
 
     /// <summary>
-    /// r is assigned only once health reaches zero, and this runs 1 second after that.
+    /// body is assigned only once health reaches zero, and this runs 1 second after that.
     /// </summary>
     public void ReleaseEnergy()
     {
-        r.drag = 0f;
-        r.angularDrag = 0; 
+        body.drag = 0f;
+        body.angularDrag = 0; 
     }
 }

@@ -59,7 +59,7 @@ public class UIController : MonoBehaviour {
         // it is reset here.
         Time.timeScale = 0f;
         isSteering = true;
-        StartCoroutine("StartingShashka");
+        StartCoroutine("StartingIntro");
     }
 
     /// <summary>
@@ -67,7 +67,7 @@ public class UIController : MonoBehaviour {
     /// toggle. The waits are in real time, so they run while the scene is paused. Each
     /// OpenCloseObjectAnimation call flips the panel's state.
     /// </summary>
-    public IEnumerator StartingShashka()
+    public IEnumerator StartingIntro()
     {
         levelTitle.GetComponent<EasyTween>().OpenCloseObjectAnimation();
         yield return new WaitForSecondsRealtime(5f);

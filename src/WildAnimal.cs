@@ -57,7 +57,7 @@ public class WildAnimal : MonoBehaviour
 	public bool partnersAlerted;
 	public AlertPartnersAfter alertPartnersAfter = AlertPartnersAfter.None;
 	public enum AlertPartnersAfter{Killed, PlayerDetected, Both, None}
-	SpriteRenderer[] s;
+	SpriteRenderer[] childSprites;
 	public bool incrementEnemiesKilled = true;
 
 	void Start () 
@@ -436,8 +436,8 @@ public class WildAnimal : MonoBehaviour
 			{
 				GetComponent<NavMeshAgent> ().enabled = false;
 			}
-			s = gameObject.GetComponentsInChildren<SpriteRenderer>();
-			foreach(SpriteRenderer rend in s)
+			childSprites = gameObject.GetComponentsInChildren<SpriteRenderer>();
+			foreach(SpriteRenderer rend in childSprites)
 			{
 				if(rend.transform.name == "radarSprite")
 				{

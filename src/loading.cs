@@ -9,7 +9,7 @@ public class loading : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        StartCoroutine(st()); 
+        StartCoroutine(IntroSequence()); 
         fadePanel.GetComponent<PlayUIAnim>().PlayAnim();
         // Resets timeScale to 1, since a level can leave it at 0.
         Time.timeScale = 1;
@@ -19,7 +19,7 @@ public class loading : MonoBehaviour {
     /// The sequence is 7 seconds, fade, 1 second, fade back and hide the disclaimer, 4 seconds,
     /// fade, 2 seconds, then show the main menu and switch this object off.
     /// </summary>
-    IEnumerator st()
+    IEnumerator IntroSequence()
     {
 		yield return new WaitForSeconds (7);
         fadePanel.GetComponent<PlayUIAnim>().PlayAnim();
